@@ -287,7 +287,7 @@ public class BotController : MonoBehaviour {
 	/// runs.
 	/// </summary>
 	void Update() {
-		if (gm.gameState == GameManager.GameState.Game) {
+		if (gm.gameState == GameManager.GameState.Play) {
 			if (!isded) {
 					if(healthCurrent > 0) {
 							// Any damage below max makes the animal hostile for good, until a

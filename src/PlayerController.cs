@@ -876,7 +876,7 @@ public class PlayerController : MonoBehaviour
 
         // Stat decay, animation and events run only in the Run state; the Pause set by quests and
         // level-ups freezes them.
-        if (gm.gameState == GameManager.GameState.Run)
+        if (gm.gameState == GameManager.GameState.Play)
         {
             UpdateStats();
             AnimUpdate();
@@ -891,7 +891,7 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void FixedUpdate()
     {
-        if (gm.gameState == GameManager.GameState.Run)
+        if (gm.gameState == GameManager.GameState.Play)
         {
             UpdateMovement();
         }

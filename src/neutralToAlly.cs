@@ -155,7 +155,7 @@ public class neutralToAlly : MonoBehaviour
                 // Herd size goes up and one recruit point is spent.
                 plGm.GetComponent<GameManager>().playerInfo.MyAlly++;
                 plGm.GetComponent<GameManager>().playerInfo.allyAmount--;
-                FindObjectOfType<GBNFlurry>().pSetEventStr("Player and another horse are good friends now");
+                FindObjectOfType<LANRIDORFlurry>().pSetEventStr("Player and another horse are good friends now");
             }
            
         }
@@ -196,7 +196,7 @@ public class neutralToAlly : MonoBehaviour
                     hChild.GetComponent<CapsuleCollider>().center = new Vector3(0, 0.86f, 0.27f);
                     hChild.tag = "neutral";
                     plGm.GetComponent<GameManager>().playerInfo.childAmount--;
-                    FindObjectOfType<GBNFlurry>().pSetEventStr("Player get a new child");
+                    FindObjectOfType<LANRIDORFlurry>().pSetEventStr("Player get a new child");
                 }
 
                
