@@ -1,0 +1,109 @@
+// The player's commands: click, joy, key, color, wait and show, one per line, each answered with
+// what the player sees.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Shell
+{
+    static readonly CultureInfo inv = CultureInfo.InvariantCulture;
+
+    /// <summary>Registers the scenes and loads the menu, as the player starts the game.</summary>
+    public static void Start()
+    {
+        Host.RegisterScene("menu", MenuScene.Build);
+        Host.RegisterScene("game", GameScene.Build);
+        Joystick.held = new Vector2(0, 0);
+        Host.LoadScene("menu");
+    }
+
+    public static string Run(string line)
+    {
+        string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return "";
+        switch (w[0])
+        {
+            case "click": return Click(string.Join(" ", w.Skip(1)));
+            case "joy":
+                Joystick.held = new Vector2(float.Parse(w[1], inv), float.Parse(w[2], inv));
+                return "joystick held at " + Joystick.held;
+            case "key":
+                Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+                return "key " + w[1] + " down for the next frame";
+            case "color":
+                uCPf.ColorPicker picker = UnityEngine.Object.FindObjectOfType<uCPf.ColorPicker>();
+                if (picker == null) return "no colour picker on screen";
+                picker.color = new Color(float.Parse(w[1], inv), float.Parse(w[2], inv), float.Parse(w[3], inv));
+                return "picked " + picker.color;
+            case "wait":
+                Host.Frames(w.Length > 1 ? int.Parse(w[1]) : 1);
+                return "";
+            case "show": return Show();
+            default: return "commands: click NAME, joy X Y, key K, color R G B, wait N, show, quit";
+        }
+    }
+
+    /// <summary>Presses the button as a touch would, then runs the frame it lands in.</summary>
+    public static string Click(string name)
+    {
+        GameObject g = GameObject.Find(name);
+        if (g == null) return "no active " + name + " on screen";
+        Button b = g.GetComponent<Button>();
+        if (b == null || !b.enabled) return name + " is not a button";
+        if (!b.interactable) return name + " is not interactable";
+        b.onClick.Invoke();
+        Host.Frame();
+        return "clicked " + name;
+    }
+
+    public static string Show()
+    {
+        StringBuilder s = new StringBuilder("scene " + Host.SceneName + "\n");
+        GameObject player = GameObject.Find("Player");
+        foreach (GameObject g in Host.Hierarchy().Where(o => o.activeInHierarchy))
+        {
+            Text t = g.GetComponent<Text>();
+            if (t != null && t.enabled) s.Append("  text " + g.name + ": " + t.text + "\n");
+            Image i = g.GetComponent<Image>();
+            if (i != null && i.enabled && i.type == Image.Type.Filled) s.Append("  bar " + g.name + ": " + i.fillAmount.ToString("0.00", inv) + "\n");
+            else if (i != null && i.enabled && g.GetComponent<Button>() == null && (i.color != Color.white || g.transform.localRotation.w < 0.99999f))
+                s.Append("  image " + g.name + ": " + Describe(i.color) + Turned(g.transform) + "\n");
+            Button b = g.GetComponent<Button>();
+            if (b != null) s.Append("  button " + g.name + (b.interactable ? "" : " (locked)") + "\n");
+            Animation a = g.GetComponent<Animation>();
+            if (a != null) s.Append("  " + g.name + " plays " + string.Join(",", a.Cast<AnimationState>().Where(st => a.IsPlaying(st.name)).Select(st => st.name)) + "\n");
+        }
+        if (player != null)
+            s.Append("player at " + player.transform.position + " heading " + player.transform.eulerAngles.y.ToString("0", inv) + "\n");
+        foreach (GameObject g in Host.Hierarchy().Where(o => o.activeInHierarchy && o.GetComponent<UnityEngine.Collider>() != null && o.GetComponent<UnityEngine.Collider>().enabled))
+        {
+            if (player != null && Below(g.transform, player.transform)) continue;
+            s.Append("  " + g.name + " [" + g.tag + "] at " + g.transform.position + " heading " + g.transform.eulerAngles.y.ToString("0", inv) + "\n");
+        }
+        return s.ToString();
+    }
+
+    static bool Below(Transform t, Transform root)
+    {
+        for (; t != null; t = t.parent) if (t == root) return true;
+        return false;
+    }
+
+    static string Turned(Transform t)
+    {
+        return t.localRotation.w < 0.99999f ? " turned " + t.localRotation.eulerAngles.z.ToString("0.0", inv) : "";
+    }
+
+    static string Describe(Color c)
+    {
+        if (c.a == 0) return "hidden";
+        if (c == Color.yellow) return "yellow";
+        if (c == Color.red) return "red";
+        if (c == Color.gray) return "grey";
+        if (c == Color.green) return "green";
+        return c.ToString();
+    }
+}
