@@ -234,7 +234,7 @@ public static class GameScene
         AddFood("FoodGrain", "food");
         AddFood("WaterBarrel", "water");
 
-        // Spawn points: a village to the east, forest all around.
+        // Spawn points: a village to the east, forest all around it.
         SpawnBotInit spawner = Make.Obj("Spawner").AddComponent<SpawnBotInit>();
         spawner.step = 2;
         GameObject village = Make.Obj("VillageCenter", spawner.gameObject, 80, 0, 0);
@@ -244,8 +244,8 @@ public static class GameScene
         {
             float a = i * Mathf.PI / 4;
             SpawnPoint("VillageSpawn" + i, spawner.gameObject, 80 + 25 * Mathf.Cos(a), 25 * Mathf.Cos(a - Mathf.PI / 2));
-            SpawnPoint("ForestSpawn" + i, spawner.gameObject, -60 * Mathf.Cos(a), 60 * Mathf.Cos(a - Mathf.PI / 2));
-            SpawnPoint("FarForestSpawn" + i, spawner.gameObject, -100 * Mathf.Cos(a), 100 * Mathf.Cos(a - Mathf.PI / 2));
+            SpawnPoint("NearSpawn" + i, spawner.gameObject, -60 * Mathf.Cos(a), 60 * Mathf.Cos(a - Mathf.PI / 2));
+            SpawnPoint("FarSpawn" + i, spawner.gameObject, -100 * Mathf.Cos(a), 100 * Mathf.Cos(a - Mathf.PI / 2));
         }
 
         // Near the start, as a level has them.

@@ -18,6 +18,8 @@ public static class Shell
         Host.RegisterScene("game", GameScene.Build);
         Joystick.held = new Vector2(0, 0);
         Host.LoadScene("menu");
+        // The first frame runs before the player sees the screen.
+        Host.Frame();
     }
 
     public static string Run(string line)
@@ -54,8 +56,11 @@ public static class Shell
         Button b = g.GetComponent<Button>();
         if (b == null || !b.enabled) return name + " is not a button";
         if (!b.interactable) return name + " is not interactable";
+        string scene = Host.SceneName;
         b.onClick.Invoke();
         Host.Frame();
+        // A new scene shows after its first frame.
+        if (Host.SceneName != scene) Host.Frame();
         return "clicked " + name;
     }
 

@@ -283,11 +283,11 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void LevelNext()
     {
-        // The level is capped at 10 here, but Win already adds 1 with no cap.
-        if (playerInfo.LevelCurrent != 10)
+        // Win already advanced the level; here it is capped at 10.
+        if (playerInfo.LevelCurrent > 10)
         {
             SavePlayerData();
-            playerInfo.LevelCurrent += 1;
+            playerInfo.LevelCurrent = 10;
         }
         SavePlayerData();
         

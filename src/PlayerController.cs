@@ -833,7 +833,6 @@ public class PlayerController : MonoBehaviour
             }
         }
 
-        // The timer is decremented twice per frame, so a 5-second sprint lasts about 2.5 seconds.
         if (speedTimer > 0)
         {
             speedTimer -= Time.deltaTime;
@@ -842,16 +841,6 @@ public class PlayerController : MonoBehaviour
         {
             speedFocus = 1f;
             speedTimer = 0;
-        }
-
-        if (speedTimer > 0f)
-        {
-            speedTimer -= Time.deltaTime;
-        }
-        else
-        {
-            speedTimer = 0f;
-            speedFocus = 1f;
         }
 
         // Bars are filled before clamping, so an overshoot can show as full for one frame.

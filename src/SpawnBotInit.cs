@@ -53,8 +53,8 @@ public class SpawnBotInit : MonoBehaviour
 
     private void Awake()
     {
-        // Get village center and radius for spawn restrictions
-        VillageRadiusSqr = VillageCenter.gameObject.GetComponent<SphereCollider>().radius;
+        // Get village center and radius, squared, for spawn restrictions
+        VillageRadiusSqr = VillageCenter.gameObject.GetComponent<SphereCollider>().radius * VillageCenter.GetComponent<SphereCollider>().radius;
         // The collider only supplies the radius and is disabled so it has no physics effect.
         VillageCenter.GetComponent<SphereCollider>().enabled = false;
     }

@@ -64,7 +64,7 @@ public class UpgradeManager : MonoBehaviour
         skillHeal = PlayerPrefs.GetInt("skillHeal");
         skillSwipe = PlayerPrefs.GetInt("skillSwipe");
         skillSearch = PlayerPrefs.GetInt("skillSearch");
-        Horn = PlayerPrefs.GetInt("horn");
+        Horn = PlayerPrefs.GetInt("Horn");
         if (skillHeal == 1)
             btnHeal.SetActive(true);
         if (skillSwipe == 1)
@@ -84,13 +84,12 @@ public class UpgradeManager : MonoBehaviour
         PlayerPrefs.SetInt("foodLvl", foodLvl);
         PlayerPrefs.SetInt("waterLvl", waterLvl);
         // Damage scales by a tenth per "Skill_0_lvl" level and doubles when "Horn" is 1; e.g.
-        // level 3 with horn gives 1.3 * 2 = 2.6. This reads "Horn", while the horn flag is saved
-        // under "horn".
+        // level 3 with horn gives 1.3 * 2 = 2.6.
         GetComponent<PlayerController>().dmg_multiplier = (1 + PlayerPrefs.GetInt("Skill_0_lvl") / 10f) * (1 + PlayerPrefs.GetInt("Horn", 0));
         PlayerPrefs.SetInt("skillHeal", skillHeal);
         PlayerPrefs.SetInt("skillSwipe", skillSwipe);
         PlayerPrefs.SetInt("skillSearch", skillSearch);
-        PlayerPrefs.SetInt("horn", Horn);
+        PlayerPrefs.SetInt("Horn", Horn);
         PlayerPrefs.SetInt("xpCurrency", gm.playerInfo.xpCurrency);
         PlayerPrefs.Save();
     }
