@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 
 namespace UnityEngine
@@ -19,7 +20,7 @@ namespace UnityEngine
         static List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> messages = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+        static readonly Dictionary<Type, Dictionary<string, Func<Component, object, object>>> messages = new Dictionary<Type, Dictionary<string, Func<Component, object, object>>>();
         static bool building;
         static string pendingScene;
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
@@ -73,16 +74,16 @@ namespace UnityEngine
         public static void Frame()
         {
             foreach (MonoBehaviour b in Live())
-                if (!b.started) { b.started = true; Send(b, "Start"); }
+                if (!b.started && Due(b)) { b.started = true; Send(b, "Start"); }
             Time.deltaTime = 0.02f * Time.timeScale;
             if (Time.timeScale > 0)
             {
-                foreach (MonoBehaviour b in Live()) Send(b, "FixedUpdate");
+                foreach (MonoBehaviour b in Live()) if (Due(b)) Send(b, "FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
             }
             Time.time += Time.deltaTime;
             Time.frameCount++;
-            foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "Update");
+            foreach (MonoBehaviour b in Live()) if (b.started && Due(b)) Send(b, "Update");
             RunCoroutines();
             keysDown.Clear();
             foreach (var d in doomed.ToList())
@@ -93,8 +94,11 @@ namespace UnityEngine
         static List<MonoBehaviour> Live()
         {
             return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>())
-                .Where(b => b.enabled && b.awoken && !b.destroyed).ToList();
+                .Where(b => b.awoken).ToList();
         }
+
+        /// <summary>Still enabled, alive and active when its turn comes in the frame.</summary>
+        static bool Due(MonoBehaviour b) { return b.enabled && !b.destroyed && b.gameObject.activeInHierarchy; }
 
         internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed); }
 
@@ -147,22 +151,33 @@ namespace UnityEngine
         {
             if (!(c is MonoBehaviour)) return;
             Type t = c.GetType();
-            Dictionary<string, MethodInfo> table;
-            if (!messages.TryGetValue(t, out table)) messages[t] = table = new Dictionary<string, MethodInfo>();
-            MethodInfo m;
-            if (!table.TryGetValue(message, out m))
-            {
-                for (Type s = t; s != typeof(MonoBehaviour) && m == null; s = s.BaseType)
-                    m = s.GetMethod(message, AnyInstance | BindingFlags.DeclaredOnly);
-                table[message] = m;
-            }
-            if (m == null) return;
+            Dictionary<string, Func<Component, object, object>> table;
+            if (!messages.TryGetValue(t, out table)) messages[t] = table = new Dictionary<string, Func<Component, object, object>>();
+            Func<Component, object, object> call;
+            if (!table.TryGetValue(message, out call)) table[message] = call = Compile(t, message);
+            if (call == null) return;
             try
             {
-                object r = m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null);
+                object r = call(c, arg);
                 if (r is IEnumerator) StartCoroutine((MonoBehaviour)c, (IEnumerator)r);
             }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+
+        /// <summary>A fast call of the message method, or null if the type has none.</summary>
+        static Func<Component, object, object> Compile(Type t, string message)
+        {
+            MethodInfo m = null;
+            for (Type s = t; s != typeof(MonoBehaviour) && m == null; s = s.BaseType)
+                m = s.GetMethod(message, AnyInstance | BindingFlags.DeclaredOnly);
+            if (m == null) return null;
+            var self = Expression.Parameter(typeof(Component));
+            var arg = Expression.Parameter(typeof(object));
+            ParameterInfo[] ps = m.GetParameters();
+            Expression body = Expression.Call(Expression.Convert(self, t), m,
+                ps.Length == 1 ? new Expression[] { Expression.Convert(arg, ps[0].ParameterType) } : new Expression[0]);
+            body = m.ReturnType == typeof(void) ? Expression.Block(body, Expression.Constant(null)) : (Expression)Expression.Convert(body, typeof(object));
+            return Expression.Lambda<Func<Component, object, object>>(body, self, arg).Compile();
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)

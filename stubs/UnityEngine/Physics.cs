@@ -121,7 +121,15 @@ namespace UnityEngine
 
             List<Collider> all = live.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
             var bodies = new Dictionary<Collider, Rigidbody>();
-            foreach (Collider c in all) bodies[c] = c.Body();
+            var shapes = new Dictionary<Collider, Shape>();
+            foreach (Collider c in all)
+            {
+                bodies[c] = c.Body();
+                Shape s = new Shape();
+                c.Shape(out s.c, out s.axes, out s.half, out s.r);
+                s.bound = s.half == null ? s.r : (float)Math.Sqrt(s.half[0] * s.half[0] + s.half[1] * s.half[1] + s.half[2] * s.half[2]);
+                shapes[c] = s;
+            }
             var now = new HashSet<Tuple<Collider, Collider>>();
             for (int i = 0; i < all.Count; i++)
             {
@@ -130,7 +138,7 @@ namespace UnityEngine
                     Collider a = all[i], b = all[j];
                     if (bodies[a] == null && bodies[b] == null) continue;
                     if (ReferenceEquals(bodies[a], bodies[b])) continue;
-                    if (!Overlap(a, b)) continue;
+                    if (!Overlap(shapes[a], shapes[b])) continue;
                     now.Add(a.id < b.id ? Tuple.Create(a, b) : Tuple.Create(b, a));
                 }
             }
@@ -179,15 +187,22 @@ namespace UnityEngine
             Tell(self, "OnCollisionEnter", new Collision { gameObject = other.gameObject, impulse = v * (mine == null ? 1 : mine.mass) });
         }
 
-        static bool Overlap(Collider a, Collider b)
+        class Shape
         {
-            Vector3 ca, cb; Vector3[] xa, xb; float[] ha, hb; float ra, rb;
-            a.Shape(out ca, out xa, out ha, out ra);
-            b.Shape(out cb, out xb, out hb, out rb);
-            if (ha == null && hb == null) return (ca - cb).sqrMagnitude <= (ra + rb) * (ra + rb);
-            if (ha == null) return SphereBox(ca, ra, cb, xb, hb);
-            if (hb == null) return SphereBox(cb, rb, ca, xa, ha);
-            return BoxBox(ca, xa, ha, cb, xb, hb);
+            public Vector3 c;
+            public Vector3[] axes;
+            public float[] half;
+            public float r;
+            public float bound;
+        }
+
+        static bool Overlap(Shape a, Shape b)
+        {
+            if ((a.c - b.c).sqrMagnitude > (a.bound + b.bound) * (a.bound + b.bound)) return false;
+            if (a.half == null && b.half == null) return (a.c - b.c).sqrMagnitude <= (a.r + b.r) * (a.r + b.r);
+            if (a.half == null) return SphereBox(a.c, a.r, b.c, b.axes, b.half);
+            if (b.half == null) return SphereBox(b.c, b.r, a.c, a.axes, a.half);
+            return BoxBox(a.c, a.axes, a.half, b.c, b.axes, b.half);
         }
 
         static bool SphereBox(Vector3 c, float r, Vector3 bc, Vector3[] axes, float[] half)
