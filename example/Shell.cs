@@ -17,6 +17,7 @@ public static class Shell
         Host.RegisterScene("menu", MenuScene.Build);
         Host.RegisterScene("game", GameScene.Build);
         Joystick.held = new Vector2(0, 0);
+        Time.timeScale = 1;
         Host.LoadScene("menu");
         // The first frame runs before the player sees the screen.
         Host.Frame();
@@ -56,11 +57,11 @@ public static class Shell
         Button b = g.GetComponent<Button>();
         if (b == null || !b.enabled) return name + " is not a button";
         if (!b.interactable) return name + " is not interactable";
-        string scene = Host.SceneName;
+        int loads = Host.Loads;
         b.onClick.Invoke();
         Host.Frame();
         // A new scene shows after its first frame.
-        if (Host.SceneName != scene) Host.Frame();
+        if (Host.Loads != loads) Host.Frame();
         return "clicked " + name;
     }
 

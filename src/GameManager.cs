@@ -283,12 +283,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void LevelNext()
     {
-        // Win already advanced the level; here it is capped at 10.
-        if (playerInfo.LevelCurrent > 10)
-        {
-            SavePlayerData();
-            playerInfo.LevelCurrent = 10;
-        }
+        // Win already advanced the level, capped at 10.
         SavePlayerData();
         
         Time.timeScale = 1;
@@ -301,7 +296,7 @@ public class GameManager : MonoBehaviour
         // The reward is 100 + 50 per level; level 3 pays 250.
         playerInfo.xpCurrency += 100 + 50 * playerInfo.LevelCurrent;
         MoneyEarned.text = "Money Earend " + (100 + 50 * playerInfo.LevelCurrent).ToString();
-        playerInfo.LevelCurrent += 1;
+        if (playerInfo.LevelCurrent < 10) playerInfo.LevelCurrent += 1;
         SavePlayerData();
         this.gameState = GameState.Win;
         Time.timeScale = 0;

@@ -93,8 +93,6 @@ public class MenuTests : GameTest
     [Fact]
     public void DecorMovesAfterSomeFrames()
     {
-        // A new run starts at normal speed; an earlier test may have left the game paused.
-        Time.timeScale = 1;
         GradationUI background = UnityEngine.Object.FindObjectOfType<GradationUI>();
         Color[] before = (Color[])background.colors.Clone();
         Do("wait 100");
@@ -142,7 +140,6 @@ public class MenuTests : GameTest
         Assert.Contains("text MoneyEarned: Money Earend 150", Do("show"));
         Assert.Equal(150, Gm.playerInfo.xpCurrency);
         Do("click Next");
-        Do("wait 1");
         Assert.Contains("text Currency: 150", Do("show"));
         Assert.Equal(2, Gm.playerInfo.LevelCurrent);
         Do("click Pause");

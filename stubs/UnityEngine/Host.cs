@@ -28,6 +28,9 @@ namespace UnityEngine
         /// <summary>The name of the scene now loaded.</summary>
         public static string SceneName { get; private set; }
 
+        /// <summary>How many scenes have been loaded so far.</summary>
+        public static int Loads { get; private set; }
+
         /// <summary>Registers a scene by name; the builder makes its objects in code.</summary>
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
@@ -60,6 +63,7 @@ namespace UnityEngine
             doomed.Clear();
             Physics.Reset();
             SceneName = name;
+            Loads++;
             building = true;
             try { scenes[name](); }
             finally { building = false; }
