@@ -77,7 +77,7 @@ public static class Shell
             else if (i != null && i.enabled && g.GetComponent<Button>() == null && (i.color != Color.white || g.transform.localRotation.w < 0.99999f))
                 s.Append("  image " + g.name + ": " + Describe(i.color) + Turned(g.transform) + "\n");
             Button b = g.GetComponent<Button>();
-            if (b != null) s.Append("  button " + g.name + (b.interactable ? "" : " (locked)") + "\n");
+            if (b != null) s.Append("  button " + g.name + (b.interactable ? "" : " (locked)") + (i != null && i.sprite != null ? " (" + i.sprite.name + ")" : "") + "\n");
             Animation a = g.GetComponent<Animation>();
             if (a != null) s.Append("  " + g.name + " plays " + string.Join(",", a.Cast<AnimationState>().Where(st => a.IsPlaying(st.name)).Select(st => st.name)) + "\n");
         }

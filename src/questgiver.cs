@@ -91,8 +91,9 @@ public class questgiver : MonoBehaviour
     }
 
     /// <summary>
-    /// Places numberOfItems items at shuffled spawn points within 100 units of the player, reusing
-    /// points when there are fewer; small items farther away are removed by itemBehaviour.
+    /// Places numberOfItems items at the spawn points within 100 units of the player, nearest
+    /// first, reusing points when there are fewer; nearest first keeps the items close together,
+    /// since itemBehaviour removes small items once the player is over 100 units away.
     /// </summary>
     private void PlaceItems()
     {
@@ -105,13 +106,7 @@ public class questgiver : MonoBehaviour
                 near.Add(sb);
             }
         }
-        for (int i = near.Count - 1; i > 0; i--)
-        {
-            int j = Random.Range(0, i + 1);
-            SpawnBot tmp = near[i];
-            near[i] = near[j];
-            near[j] = tmp;
-        }
+        near.Sort((a, b) => (a.transform.position - pl).sqrMagnitude.CompareTo((b.transform.position - pl).sqrMagnitude));
         for (int i = 0; i < numberOfItems && near.Count > 0; i++)
         {
             near[i % near.Count].PlaseQuestObj(item);
