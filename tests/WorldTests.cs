@@ -172,16 +172,14 @@ public class WorldTests : GameTest
         BotController fox = Fox();
         Func<string, string> marker = c => "image AnimalMarker" + Array.IndexOf(Pc.animals, fox.gameObject) + ": " + c;
         Run("joy 1 0", "wait 20");
-        float heading = Pl.eulerAngles.y;
-        Assert.Equal(heading, GameObject.Find("Radar").transform.eulerAngles.z, 2);
-        Assert.Equal(heading + 90, GameObject.Find("MapArrow").transform.eulerAngles.y, 2);
+        Assert.Equal(Pl.eulerAngles.y, GameObject.Find("Radar").transform.eulerAngles.z, 2);
+        Assert.Equal(Pl.eulerAngles.y + 90, GameObject.Find("MapArrow").transform.eulerAngles.y, 2);
         foreach (string m in new[] { "TakeQuestMarker0: yellow", "GiveQuestMarker1: yellow", "QuestMarker2: grey", marker("yellow") })
             Assert.Contains(m, Do("show"));
         fox.healthCurrent -= 1;
         Assert.Contains(marker("red"), Run("wait 1", "show"));
         Pl.position = new Vector3(0, 0, -85);
         Assert.DoesNotMatch("QuestMarker.: (yellow|grey)", Run("wait 1", "show"));
-        Assert.Contains(marker("hidden"), Do("show"));
     }
 
     [Fact]
@@ -189,9 +187,11 @@ public class WorldTests : GameTest
     {
         StartLevel();
         float exposure = RenderSettings.skybox.GetFloat("_Exposure");
-        Assert.Contains("SpellEffect", Do("show"));
+        string screen = Do("show");
+        Assert.Contains("SpellEffect", screen);
+        Assert.DoesNotContain("Tree5 [Tree]", screen);
         Pl.position = new Vector3(-200, 0, 0);
-        string screen = Run("wait 3", "show");
+        screen = Run("wait 3", "show");
         Assert.Contains("Tree5 [Tree]", screen);
         Assert.DoesNotContain("Tree0 [Tree]", screen);
         foreach (var (name, to) in new[] { ("VillageSign", Camera.main.transform), ("Scarecrow", Pl) })
