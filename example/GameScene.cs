@@ -254,7 +254,7 @@ public static class GameScene
         Place("BotFox", 0, 14).GetComponent<BotController>().iNeed = true;
 
         // The minimap.
-        Radar radar = Make.Obj("Radar", canvas).AddComponent<Radar>();
+        Radar radar = Make.Icon("Radar", canvas, Color.white).gameObject.AddComponent<Radar>();
         radar.gr = Markers("AnimalMarker", radar.gameObject, 10);
         radar.takequest = Markers("TakeQuestMarker", radar.gameObject, 3);
         radar.givequest = Markers("GiveQuestMarker", radar.gameObject, 3);

@@ -75,8 +75,8 @@ public static class Shell
             if (t != null && t.enabled) s.Append("  text " + g.name + ": " + t.text + "\n");
             Image i = g.GetComponent<Image>();
             if (i != null && i.enabled && i.type == Image.Type.Filled) s.Append("  bar " + g.name + ": " + i.fillAmount.ToString("0.00", inv) + "\n");
-            else if (i != null && i.enabled && g.GetComponent<Button>() == null && (i.color != Color.white || g.transform.localRotation.w < 0.99999f))
-                s.Append("  image " + g.name + ": " + Describe(i.color) + Turned(g.transform) + "\n");
+            else if (i != null && i.enabled && i.color.a > 0 && g.GetComponent<Button>() == null && (i.color != Color.white || Placed(g.transform) != ""))
+                s.Append("  image " + g.name + ": " + Describe(i.color) + Placed(g.transform) + "\n");
             Button b = g.GetComponent<Button>();
             if (b != null) s.Append("  button " + g.name + (b.interactable ? "" : " (locked)") + (i != null && i.sprite != null ? " (" + i.sprite.name + ")" : "") + "\n");
             Animation a = g.GetComponent<Animation>();
@@ -98,14 +98,15 @@ public static class Shell
         return false;
     }
 
-    static string Turned(Transform t)
+    /// <summary>Where an image sits in its panel and how it is turned, when it is moved or turned.</summary>
+    static string Placed(Transform t)
     {
-        return t.localRotation.w < 0.99999f ? " turned " + t.localRotation.eulerAngles.z.ToString("0.0", inv) : "";
+        return (t.localPosition == Vector3.zero ? "" : " at " + t.localPosition) +
+            (t.localRotation.w < 0.99999f ? " turned " + t.localRotation.eulerAngles : "");
     }
 
     static string Describe(Color c)
     {
-        if (c.a == 0) return "hidden";
         if (c == Color.yellow) return "yellow";
         if (c == Color.red) return "red";
         if (c == Color.gray) return "grey";

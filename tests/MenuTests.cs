@@ -98,7 +98,7 @@ public class MenuTests : GameTest
         Do("wait 100");
         string screen = Do("show");
         Assert.False(before.SequenceEqual(background.colors));
-        Assert.Contains("image Icon: RGBA(1.00, 1.00, 1.00, 1.00) turned 20.2", screen);
+        Assert.Contains("image Icon: RGBA(1.00, 1.00, 1.00, 1.00) turned (0.00, 0.00, 20.20)", screen);
         string clip = screen.Split('\n').Single(l => l.Contains("Horse plays")).Split(' ').Last();
         Assert.Contains(clip, new[] { "idle0", "brrrr", "kopito", "idle" });
     }

@@ -101,7 +101,7 @@ namespace UnityEngine
         static float Wrap(double radians)
         {
             float d = (float)(radians * 180.0 / Math.PI) % 360f;
-            if (d < 0) d += 360f;
+            if (d <= 0) d += 360f;
             return d >= 359.9999f ? 0 : d;
         }
 
