@@ -863,7 +863,7 @@ public class PlayerController : MonoBehaviour
             foodCurrent = foodMax;
         }
 
-        // Stat decay, animation and events run only in the Run state; the Pause set by quests and
+        // Stat decay, animation and events run only in the Play state; the Pause set by quests and
         // level-ups freezes them.
         if (gm.gameState == GameManager.GameState.Play)
         {
