@@ -17,8 +17,7 @@ public static class Shell
         Host.RegisterScene("menu", MenuScene.Build);
         Host.RegisterScene("game", GameScene.Build);
         Joystick.held = new Vector2(0, 0);
-        Time.timeScale = 1;
-        Host.LoadScene("menu");
+        Host.Boot("menu");
         // The first frame runs before the player sees the screen.
         Host.Frame();
     }

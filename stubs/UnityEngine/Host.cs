@@ -53,6 +53,16 @@ namespace UnityEngine
             return objects.Where(g => g.transform.parent == null).ToList().SelectMany(Tree);
         }
 
+        /// <summary>Starts the player: the clock at zero, normal speed, then the first scene.</summary>
+        public static void Boot(string firstScene)
+        {
+            Time.time = 0;
+            Time.frameCount = 0;
+            Time.timeScale = 1;
+            keysDown.Clear();
+            LoadScene(firstScene);
+        }
+
         /// <summary>Unloads the current scene and builds the named one; its objects then wake.</summary>
         public static void LoadScene(string name)
         {
