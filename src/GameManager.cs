@@ -418,6 +418,11 @@ public class GameManager : MonoBehaviour
         // This uses the same formula as UpdateStatsInOtherScripts, with 10 written in place of
         // MAXUPGRADE; a Horn value of 1 doubles the damage.
         GetComponent<PlayerController>().dmg_multiplier = (1f + PlayerPrefs.GetInt("Skill_0_lvl", 0) / 10f) * (1 + PlayerPrefs.GetInt("Horn", 0));
+        GetComponent<PlayerController>().runSpeed_multiplier = 1f + PlayerPrefs.GetInt("Skill_1_lvl", 0) / 10f;
+        foreach (btnCd button in FindObjectsOfType<btnCd>())
+        {
+            button.CD_multiplier = 1f - PlayerPrefs.GetInt("Skill_2_lvl", 0) / 10f;
+        }
     }
 
     /// <summary>

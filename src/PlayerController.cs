@@ -129,6 +129,7 @@ public class PlayerController : MonoBehaviour
             {
                 PTC.colobj.GetComponent<questgiver>().Reward();
                 PTC.colobj.GetComponent<questgiver>().ChangeState(0);
+                gm.ChangeState("Play");
                 // The count was taken before the hand-in, so it drops by one here instead of being
                 // recounted.
                 activeQuestsNumber--;

@@ -85,7 +85,7 @@ public class UpgradeManager : MonoBehaviour
         PlayerPrefs.SetInt("waterLvl", waterLvl);
         // Damage scales by a tenth per "Skill_0_lvl" level and doubles when "Horn" is 1; e.g.
         // level 3 with horn gives 1.3 * 2 = 2.6.
-        GetComponent<PlayerController>().dmg_multiplier = (1 + PlayerPrefs.GetInt("Skill_0_lvl") / 10f) * (1 + PlayerPrefs.GetInt("Horn", 0));
+        GetComponent<PlayerController>().dmg_multiplier = (1 + PlayerPrefs.GetInt("Skill_0_lvl") / 10f) * (1 + Horn);
         PlayerPrefs.SetInt("skillHeal", skillHeal);
         PlayerPrefs.SetInt("skillSwipe", skillSwipe);
         PlayerPrefs.SetInt("skillSearch", skillSearch);
@@ -194,6 +194,7 @@ public class UpgradeManager : MonoBehaviour
                 Debug.Log(PlayerPrefs.GetInt("healthLvl"));
                 // Keeps the current value's proportion by scaling with (100 + 100*new) / (100 +
                 // 100*old); e.g. going from 1 to 2 multiplies by 300/200 = 1.5.
+                gm.GetComponent<PlayerController>().healthMax = 100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("healthLvl"));
                 gm.GetComponent<PlayerController>().healthCurrent = gm.GetComponent<PlayerController>().healthCurrent * (100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("healthLvl"))) / (100 + Mathf.RoundToInt(100 * (PlayerPrefs.GetInt("healthLvl") - 1)));
                 //^health bonus^
                 Debug.Log(gm.GetComponent<PlayerController>().healthCurrent);
@@ -207,6 +208,7 @@ public class UpgradeManager : MonoBehaviour
                 gm.playerInfo.xpCurrency -= agilityCount;
                 agilityLvl += 1;
                 SavePP();
+                gm.GetComponent<PlayerController>().energyMax = 100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("agilityLvl"));
                 gm.GetComponent<PlayerController>().energyCurrent = gm.GetComponent<PlayerController>().energyCurrent * (100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("agilityLvl"))) / (100 + Mathf.RoundToInt(100 * (PlayerPrefs.GetInt("agilityLvl") - 1)));
                 AdsControl.Instance.CountUpgrades();
             }
@@ -219,6 +221,7 @@ public class UpgradeManager : MonoBehaviour
                 gm.playerInfo.xpCurrency -= foodCount;
                 foodLvl += 1;
                 SavePP();
+                gm.GetComponent<PlayerController>().foodMax = 100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("foodLvl"));
                 gm.GetComponent<PlayerController>().foodCurrent = gm.GetComponent<PlayerController>().foodCurrent * (100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("foodLvl"))) / (100 + Mathf.RoundToInt(100 * (PlayerPrefs.GetInt("foodLvl") - 1)));
                 //^food bonus^
                 AdsControl.Instance.CountUpgrades();

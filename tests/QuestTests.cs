@@ -69,6 +69,11 @@ public class QuestTests : GameTest
         Assert.Equal(xp + 500, Info.XP);
         Assert.Equal(money + 500, Info.xpCurrency);
         Assert.Contains("text ActiveQuests: 1", Do("show"));
+        // Play goes on after the hand-in.
+        Vector3 before = Pc.player.transform.position;
+        Do("joy 0 1");
+        Do("wait 20");
+        Assert.True((Pc.player.transform.position - before).magnitude > 1);
     }
 
     /// <summary>One more on the counter that a quest type reads.</summary>

@@ -51,12 +51,13 @@ public class ShopTests : GameTest
     public void UpgradeRaisesLevelScalesStatAndStaysAfterReload(string key, string name, int price, string next)
     {
         Open("ShopOpen", 1000);
-        Stat(key) = 50;
+        Stat(key) = 90;
         Do("click Buy" + name);
         Assert.Equal(1000 - price, Gm.playerInfo.xpCurrency);
         Assert.True(Shows("bar " + name + "Upgrade: 0.10"));
         Assert.True(Shows("text " + name + "Price: " + next));
-        Assert.InRange(Stat(key), 100, 101);
+        Do("wait 1");
+        Assert.InRange(Stat(key), 180, 181);
         Reload();
         Do("click ShopOpen");
         Assert.True(Shows("bar " + name + "Upgrade: 0.10"));
@@ -113,13 +114,13 @@ public class ShopTests : GameTest
     [Theory]
     [InlineData(25, false, 1f)]
     [InlineData(26, true, 2f)]
-    public void HornFromLevel26DoublesDamageAfterReload(int level, bool bought, float damage)
+    public void HornFromLevel26DoublesDamageAtOnceAndAfterReload(int level, bool bought, float damage)
     {
         Open("ShopOpen", 10000, level);
         Do("click BuyHorn");
         UpgradeManager um = Gm.GetComponent<UpgradeManager>();
         Assert.Equal(bought, um.HornObject.activeSelf);
-        Assert.Equal(1f, Pc.dmg_multiplier);
+        Assert.Equal(damage, Pc.dmg_multiplier);
         Reload();
         Assert.Equal(bought, Gm.GetComponent<UpgradeManager>().HornObject.activeSelf);
         Assert.Equal(damage, Pc.dmg_multiplier);
@@ -151,6 +152,8 @@ public class ShopTests : GameTest
         Assert.True(Shows("bar " + bar + ": 0.10"));
         Assert.True(Shows("text AvailableSP: Available Skill Points (SP): 0"));
         Assert.True(new[] { "Damage", "Speed", "Dash", "Herd" }.All(s => Shows("button Upgrade" + s + " (locked)")));
+        Assert.Equal(effect, Effect(index), 3);
+        Reload();
         Assert.Equal(effect, Effect(index), 3);
     }
 
