@@ -83,10 +83,16 @@ public static class Shell
         }
         if (player != null)
             s.Append("player at " + player.transform.position + " heading " + player.transform.eulerAngles.y.ToString("0", inv) + "\n");
-        foreach (GameObject g in Host.Hierarchy().Where(o => o.activeInHierarchy && o.GetComponent<UnityEngine.Collider>() != null && o.GetComponent<UnityEngine.Collider>().enabled))
+        if (UnityEngine.Object.FindObjectOfType<DayAndNight>() != null)
+            s.Append("sky exposure " + RenderSettings.skybox.GetFloat("_Exposure").ToString("0.00", inv) + "\n");
+        if (Camera.main != null) s.Append("camera field of view " + Camera.main.fieldOfView.ToString("0", inv) + "\n");
+        foreach (GameObject g in Host.Hierarchy().Where(o => o.activeInHierarchy && (o.GetComponent<iAmYourMarck>() != null ||
+            o.GetComponent<UnityEngine.Collider>() != null && o.GetComponent<UnityEngine.Collider>().enabled)))
         {
-            if (player != null && Below(g.transform, player.transform)) continue;
-            s.Append("  " + g.name + " [" + g.tag + "] at " + g.transform.position + " heading " + g.transform.eulerAngles.y.ToString("0", inv) + "\n");
+            if (player != null && Below(g.transform, player.transform) && g.GetComponent<iAmYourMarck>() == null) continue;
+            HealthIndicator[] bar = g.GetComponentsInChildren<HealthIndicator>();
+            s.Append("  " + g.name + " [" + g.tag + "] at " + g.transform.position + " heading " + g.transform.eulerAngles.y.ToString("0", inv) +
+                (bar.Length == 0 ? "" : " health " + bar[0].ind.localScale.x.ToString("0.00", inv)) + "\n");
         }
         return s.ToString();
     }

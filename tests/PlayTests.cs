@@ -72,6 +72,7 @@ public class PlayTests : GameTest
         Vector3 from = Pos;
         Do("wait 50");
         float sprinting = Pos.z - from.z;
+        Assert.Contains("camera field of view 80", Do("show"));
         Do("wait 190");
         Assert.Equal(2f, Pc.speedFocus);
         Do("wait 15");

@@ -53,7 +53,7 @@ public class WorldTests : GameTest
         BotController fox = Fox();
         WalkTo(fox.gameObject);
         Run("click Attack", "wait 1");
-        Assert.Equal(25f / 35, fox.GetComponentsInChildren<HealthIndicator>()[0].ind.localScale.x, 3);
+        Assert.Matches("BotFox \\[Animal\\] at .* health 0.71\n", Do("show"));
         Assert.Contains("image FadeRed: RGBA(1.00, 0.00, 0.00, 0.4", Do("show"));
         Assert.Equal(97, Pc.healthCurrent);
         // The herd's horse may join in: strike until the fox falls.
@@ -171,7 +171,8 @@ public class WorldTests : GameTest
         for (int i = 0; i < 3; i++) Gm.questGivers[i].GetComponent<questgiver>().state = new[] { 1, 3, 2 }[i];
         BotController fox = Fox();
         Func<string, string> marker = c => "image AnimalMarker" + Array.IndexOf(Pc.animals, fox.gameObject) + ": " + c;
-        Run("joy 1 0", "wait 20");
+        Run("joy 1 0.5", "wait 20");
+        Assert.Contains("MapMarker [Untagged] at (" + Pl.position.x.ToString("0.00") + ", 762.85, " + Pl.position.z.ToString("0.00") + ") heading 180", Do("show"));
         Assert.Equal(Pl.eulerAngles.y, GameObject.Find("Radar").transform.eulerAngles.z, 2);
         Assert.Equal(Pl.eulerAngles.y + 90, GameObject.Find("MapArrow").transform.eulerAngles.y, 2);
         foreach (string m in new[] { "TakeQuestMarker0: yellow", "GiveQuestMarker1: yellow", "QuestMarker2: grey", marker("yellow") })
@@ -188,6 +189,7 @@ public class WorldTests : GameTest
         StartLevel();
         float exposure = RenderSettings.skybox.GetFloat("_Exposure");
         string screen = Do("show");
+        Assert.Contains("sky exposure 1.10\ncamera field of view 70\n", screen);
         Assert.Contains("SpellEffect", screen);
         Assert.DoesNotContain("Tree5 [Tree]", screen);
         Pl.position = new Vector3(-200, 0, 0);
@@ -203,6 +205,7 @@ public class WorldTests : GameTest
         Assert.DoesNotContain("SpellEffect", Run("wait 150", "show"));
         Assert.NotEqual(exposure, RenderSettings.ambientIntensity);
         Assert.Equal(RenderSettings.ambientIntensity, RenderSettings.skybox.GetFloat("_Exposure"));
+        Assert.Contains("sky exposure 1.07", Run("wait 2500", "show"));
     }
 
     [Fact]
