@@ -192,9 +192,9 @@ public class UpgradeManager : MonoBehaviour
                 // back from PlayerPrefs.
                 SavePP();
                 Debug.Log(PlayerPrefs.GetInt("healthLvl"));
+                gm.GetComponent<PlayerController>().healthMax = 100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("healthLvl"));
                 // Keeps the current value's proportion by scaling with (100 + 100*new) / (100 +
                 // 100*old); e.g. going from 1 to 2 multiplies by 300/200 = 1.5.
-                gm.GetComponent<PlayerController>().healthMax = 100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("healthLvl"));
                 gm.GetComponent<PlayerController>().healthCurrent = gm.GetComponent<PlayerController>().healthCurrent * (100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("healthLvl"))) / (100 + Mathf.RoundToInt(100 * (PlayerPrefs.GetInt("healthLvl") - 1)));
                 //^health bonus^
                 Debug.Log(gm.GetComponent<PlayerController>().healthCurrent);
