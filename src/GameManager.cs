@@ -139,10 +139,9 @@ public class GameManager : MonoBehaviour
 
     private void Awake()
     {
-        // Loading must come first because it may pause for the tutorial; the ChangeState("Play")
-        // that follows then unpauses, overriding that pause.
-        LoadPlayerData();
+        // Play is set first so that loading may then pause for the tutorial.
         ChangeState("Play");
+        LoadPlayerData();
         
         // Set all quest givers to inactive state and activate one random quest giver
         foreach (var qGiver in questGivers)

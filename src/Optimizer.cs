@@ -35,12 +35,11 @@ public class Optimizer : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (on) {
+		if (on && g.Length > 0) {
 			for (int i = 1; i <= steps; i++) {
 				x++;
 
-				// Wraps the cursor; index 0 is reached after the wrap, and an empty array throws
-				// here.
+				// Wraps the cursor; index 0 is reached after the wrap.
 				if (x >= g.Length) x = 0;
 
 				// Destroyed objects remain as null entries and are skipped.

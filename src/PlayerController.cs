@@ -778,7 +778,7 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Death here also calls gm.Lose and destroys the Animation component, while Update separately
+    /// Death here also calls gm.Lose and stops the horse's animation, while Update separately
     /// starts the respawn coroutine.
     /// </summary>
     void UpdateMissionCheck()
@@ -788,7 +788,7 @@ public class PlayerController : MonoBehaviour
             healthCurrent = 25;
             foodCurrent = 25;
             energyCurrent = 25;
-            Destroy(anim);
+            anim.Stop();
             SoundPlay("soundPlayerDamage");
             gm.Lose();
         }

@@ -49,10 +49,10 @@ public class itemBehaviour : MonoBehaviour
     }
     void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player")
+        // The effect is shown from the first entry on, so a repeat entry within the delay does
+        // not count the item again.
+        if (other.tag == "Player" && !magic.activeSelf)
         {
-            // Each Player trigger entry starts another coroutine, so a repeat entry within the
-            // delay counts the item again.
             StartCoroutine("taken");
         }
 

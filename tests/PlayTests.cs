@@ -203,6 +203,20 @@ public class PlayTests : GameTest
         Assert.Equal(Vector3.zero, Pos);
     }
 
+    [Fact]
+    public void PlayResumedAfterDeathRespawnsTheHorseStillAnimated()
+    {
+        Do("click LevelList");
+        Do("click Level1");
+        Do("click Pause");
+        Do("click Resume");
+        Pc.healthCurrent = 0;
+        Do("wait 1");
+        Do("click TutorialDone");
+        Do("wait 300");
+        Assert.Contains("AdultModel plays Horse_Armature", Do("show"));
+    }
+
     [Theory]
     [InlineData("PlayAgain", false, 300, 100, 1)]
     [InlineData("WatchAd", false, 300, 100, 2)]

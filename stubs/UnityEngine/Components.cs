@@ -27,6 +27,7 @@ namespace UnityEngine
         }
 
         public void CrossFade(string clip) { Play(clip); }
+        public void Stop() { playing = null; }
         public bool IsPlaying(string clip) { return enabled && playing == clip; }
         public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
 
