@@ -358,7 +358,7 @@ public static class GameScene
     static void BuildQuests(GameObject canvas, GameManager gm, PlayerController pc)
     {
         GameObject list = Make.Panel("QuestList", canvas, false);
-        sotrQuests sorter = list.AddComponent<sotrQuests>();
+        sortQuests sorter = list.AddComponent<sortQuests>();
         Make.Btn("Quests", gm.screenGame, () => { pc.ShowProgress(); list.SetActive(true); });
         Make.Btn("QuestListClose", list, () => list.SetActive(false));
 

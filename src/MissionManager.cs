@@ -15,7 +15,7 @@ public class MissionManager : MonoBehaviour
     public Text misText;
     public Text misProgress;
     public Text misCountText;
-    bool misCopmlite;
+    bool misComplete;
     [Header("MISSION ELEMENTS__")]
     public GameObject misWindow;
     public GameObject misBtn;
@@ -31,27 +31,27 @@ public class MissionManager : MonoBehaviour
     void Update()
     {
         // Mission 1 counts collected objects, mission 2 counts defeats; completion fires once
-        // because misCopmlite latches until SetMission clears it.
+        // because misComplete latches until SetMission clears it.
         if (myMisId == 1)
         {
-            if (misCopmlite == false)
+            if (misComplete == false)
             {
                 misProgress.text = objectCurrent.ToString() + "/" + objectMax.ToString();
                 if (objectCurrent >= objectMax)
                 {
-                    misCopmlite = true;
+                    misComplete = true;
                     SetMission();
                 }
             }
         }
         if (myMisId == 2)
         {
-            if (misCopmlite == false)
+            if (misComplete == false)
             {
                 misProgress.text = killCurrent.ToString() + "/" + killMax.ToString();
                 if (killCurrent >= killMax)
                 {
-                    misCopmlite = true;
+                    misComplete = true;
                     SetMission();
                 }
             }
@@ -63,7 +63,7 @@ public class MissionManager : MonoBehaviour
     /// </summary>
     public void SetMission()
     {
-        if (misCopmlite)
+        if (misComplete)
         {
             if (myMisId == 1)
             {
@@ -85,7 +85,7 @@ public class MissionManager : MonoBehaviour
             misProgress.text = "?/?";
             misCountText.text = "0";
             myMisId = 0;
-            misCopmlite = false;
+            misComplete = false;
         }
 
     }

@@ -795,7 +795,7 @@ public class PlayerController : MonoBehaviour
 
         foreach (var item in gm.questGivers)
         {
-            item.GetComponent<questgiver>().CheсkForComplit();
+            item.GetComponent<questgiver>().CheckForComplete();
         }
     }
 

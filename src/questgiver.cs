@@ -40,7 +40,7 @@ public class questgiver : MonoBehaviour
         }
     }
 
-    public void CheсkForComplit()
+    public void CheckForComplete()
     {
         if (state == 2 && Progress() >= numberOfItems)
         {

@@ -6,7 +6,7 @@ using System;
 /// Packs the visible quest entries that have text into the first sibling slots, in array order,
 /// each time the panel is enabled.
 /// </summary>
-public class sotrQuests : MonoBehaviour {
+public class sortQuests : MonoBehaviour {
     public GameObject [] quests;
     public bool [] ocupation = new bool[4];
 	// Use this for initialization
