@@ -53,8 +53,8 @@ public class BotController : MonoBehaviour {
 	private Quaternion tq;
 	private bool fly;
 
-	private float ddd;
-	private float dddxy;
+	private float sqrDistToPlayer;
+	private float sqrDistToPlayerXZ;
 
 	public bool iNeed;
 	public bool isBig;
@@ -63,7 +63,7 @@ public class BotController : MonoBehaviour {
 	private Transform trThis;
 
 	private PlayerController plc;
-	private int tmp_s;
+	private int roll;
 
 	private float timeAttack = 0;
 	private float dedtimer;
@@ -329,29 +329,29 @@ public class BotController : MonoBehaviour {
 							// Every 12th frame there is about a 1-in-79 chance each to switch to
 							// run or walk, which gives the wandering.
 							if(Time.frameCount%12 == 0) {
-									tmp_s = UnityEngine.Random.Range(1,80);
+									roll = UnityEngine.Random.Range(1,80);
 			                        
-			                        if(tmp_s == 1) {
+			                        if(roll == 1) {
 			                            ChangeState(ARUN);
 			                        }
 			                        
-			                        else if(tmp_s == 2) {
+			                        else if(roll == 2) {
 			                            ChangeState(AWALK);
 			                        }
 							}
 
 							if(gameObject.CompareTag("Animal")) {
-									ddd   = (trThis.position - trPlayer.position).sqrMagnitude;
+									sqrDistToPlayer   = (trThis.position - trPlayer.position).sqrMagnitude;
 									// The despawn check ignores height so animals on slopes or
 									// below the player are judged by ground distance alone.
-									dddxy = (new Vector3(trThis.position.x, 0, trThis.position.z) -
+									sqrDistToPlayerXZ = (new Vector3(trThis.position.x, 0, trThis.position.z) -
 									         new Vector3(trPlayer.position.x, 0, trPlayer.position.z)).sqrMagnitude;
 
-									if(dddxy > DISTTODESTROYSQR && !iNeed) {
+									if(sqrDistToPlayerXZ > DISTTODESTROYSQR && !iNeed) {
 											Destroy(gameObject);
 									}
 
-									if(ddd < distToFollow) {
+									if(sqrDistToPlayer < distToFollow) {
 											// The 1.6 height window keeps animals on another
 											// level, such as a ledge, from chasing.
 											if(Mathf.Abs(trThis.position.y - trPlayer.position.y) < 1.6f && agressive) {
@@ -374,16 +374,16 @@ public class BotController : MonoBehaviour {
 															transform.rotation = Quaternion.Euler(0, tq.eulerAngles.y + 180, 0);
 													}
 
-													if(ddd < distToAttack * 0.75f) {
+													if(sqrDistToPlayer < distToAttack * 0.75f) {
 															ChangeState(AATTACK);
 													}
 
 													// Bites are limited to one per 1.5 seconds through
 													// timeAttack, even while the player stays in range.
 													if(timeAttack <= 0) {
-														tmp_s = 0;
+														roll = 0;
                             		
-		                            					if(tmp_s == 0) {
+		                            					if(roll == 0) {
 		                                					// Measured from the head, not the body, so long
 		                                					// animals can bite when their head reaches the
 		                                					// player; distToAttack is already squared.
@@ -449,7 +449,7 @@ public class BotController : MonoBehaviour {
 
 		                            					// Outside twice the squared attack range the animal
 		                            					// goes back to running.
-		                            					if (ddd > distToAttack * 2) {
+		                            					if (sqrDistToPlayer > distToAttack * 2) {
 		                                					ChangeState(ARUN);
 		                             					}
 
@@ -460,7 +460,7 @@ public class BotController : MonoBehaviour {
 		                                				timeAttack -= Time.deltaTime;
 		                            				}
 		                            
-		                            				if (ddd < distToAttack * 0.75f) {
+		                            				if (sqrDistToPlayer < distToAttack * 0.75f) {
 		                                					// Slows to a quarter speed when close so it does not
 		                                					// overshoot and circle the player.
 		                                					runSpeed = speedAnimal / 4;
@@ -482,9 +482,9 @@ public class BotController : MonoBehaviour {
 							} 
 	            
 							else if (gameObject.CompareTag("food")) {
-									ddd = (trThis.position - trPlayer.position).sqrMagnitude;
+									sqrDistToPlayer = (trThis.position - trPlayer.position).sqrMagnitude;
 	                    
-									if (ddd > 3000*3 && !iNeed) {
+									if (sqrDistToPlayer > 3000*3 && !iNeed) {
 											Destroy(gameObject);
 									}
 	                    

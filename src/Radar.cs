@@ -52,28 +52,28 @@ public class Radar : MonoBehaviour
 		// share index j.
 		for (int j = 0; j < GameManager.Instance.questGivers.Length; j++)
 		{
-			Vector3 vector = GameManager.Instance.questGivers[j].transform.position - this.pltr.position;
+			Vector3 toGiver = GameManager.Instance.questGivers[j].transform.position - this.pltr.position;
 			// 4950 is a squared distance, about 70 units of radius. MAXR is unused here.
-			if (vector.sqrMagnitude < 4950f)
+			if (toGiver.sqrMagnitude < 4950f)
 			{
 				if (GameManager.Instance.questGivers[j].GetComponent<questgiver>().state == 1)
 				{
 					this.takequest[j].GetComponent<Image>().color = Color.yellow;
-					this.takequest[j].transform.localPosition = new Vector3(vector.x, vector.z, 0f);
+					this.takequest[j].transform.localPosition = new Vector3(toGiver.x, toGiver.z, 0f);
 					this.givequest[j].GetComponent<Image>().color = this.calpha;
 					this.inactivve[j].GetComponent<Image>().color = this.calpha;
 				}
 				else if (GameManager.Instance.questGivers[j].GetComponent<questgiver>().state == 3)
 				{
 					this.takequest[j].GetComponent<Image>().color = this.calpha;
-					this.givequest[j].transform.localPosition = new Vector3(vector.x, vector.z, 0f);
+					this.givequest[j].transform.localPosition = new Vector3(toGiver.x, toGiver.z, 0f);
 					this.givequest[j].GetComponent<Image>().color = Color.yellow;
 					this.inactivve[j].GetComponent<Image>().color = this.calpha;
 				}
 				else
 				{
 					this.takequest[j].GetComponent<Image>().color = this.calpha;
-					this.inactivve[j].transform.localPosition = new Vector3(vector.x, vector.z, 0f);
+					this.inactivve[j].transform.localPosition = new Vector3(toGiver.x, toGiver.z, 0f);
 					this.givequest[j].GetComponent<Image>().color = this.calpha;
 					this.inactivve[j].GetComponent<Image>().color = Color.gray;
 				}
@@ -92,8 +92,8 @@ public class Radar : MonoBehaviour
 			// Extra animals beyond the gr length are skipped instead of throwing.
 			if (this.plc.animals[k] != null && k < this.plc.animals.Length && k < this.gr.Length)
 			{
-				Vector3 vector2 = this.plc.animals[k].transform.position - this.pltr.position;
-				if (vector2.sqrMagnitude < 4950f)
+				Vector3 toAnimal = this.plc.animals[k].transform.position - this.pltr.position;
+				if (toAnimal.sqrMagnitude < 4950f)
 				{
 					if (this.plc.animals[k].GetComponent<BotController>() != null)
 					{
@@ -117,7 +117,7 @@ public class Radar : MonoBehaviour
 					this.gr[k].GetComponent<Image>().color = this.calpha;
 				}
 				this.a = this.pltr.transform.rotation.eulerAngles.y;
-				this.gr[k].transform.localPosition = new Vector3(vector2.x, vector2.z, 0f);
+				this.gr[k].transform.localPosition = new Vector3(toAnimal.x, toAnimal.z, 0f);
 			}
 		}
 	}

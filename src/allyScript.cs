@@ -111,12 +111,12 @@ public class allyScript : MonoBehaviour
         {
             // Each frame has a 1 in 201 chance to start idling and the same chance to start
             // walking; otherwise the state is kept.
-            int timer = Random.Range(0, 201);
-            if (timer == 0)
+            int roll = Random.Range(0, 201);
+            if (roll == 0)
             {
                 changeStand = false;//sleep
             }
-            if (timer == 200)
+            if (roll == 200)
             {
                 changeStand = true;//walk
             }
@@ -124,21 +124,21 @@ public class allyScript : MonoBehaviour
             if (changeStand == true)
             {
                 //check diectionTimer for random dir
-                int timerForRot = Random.Range(0, 201);
-                if (timerForRot == 0)
+                int rollForRot = Random.Range(0, 201);
+                if (rollForRot == 0)
                 {
                     changeRot = false;//left
                 }
-                if (timerForRot == 200)
+                if (rollForRot == 200)
                 {
                     changeRot = true;//right
                 }
-                int timerForWalk = Random.Range(0, 201);
-                if (timerForWalk == 0)
+                int rollForWalk = Random.Range(0, 201);
+                if (rollForWalk == 0)
                 {
                     changeWalkRot = false;//left
                 }
-                if (timerForWalk == 200)
+                if (rollForWalk == 200)
                 {
                     changeWalkRot = true;//right
                 }
