@@ -397,9 +397,7 @@ public class BotController : MonoBehaviour {
 											                    // exists.
 											                    if(UnityEngine.Random.Range(0,100) == 1) {
 											                       
-											                        GameObject tmp = GameObject.FindGameObjectWithTag("ally");
-											                      
-											                        if(tmp != null) {
+											                        if(GameObject.FindGameObjectWithTag("ally") != null) {
 											                                   gm.allyDeath.SetActive(true);
 											                        }
 

@@ -179,7 +179,7 @@ public class GameManager : MonoBehaviour
 
         CurrencyText.text = playerInfo.xpCurrency.ToString();
         // XP needed grows 250 per level: level 1 needs 500, level 3 needs 1000.
-        xpBar.fillAmount = (float)playerInfo.XP / (float)(250 + playerInfo.PLEVEL * 250);
+        xpBar.fillAmount = (float)playerInfo.XP / (250 + playerInfo.PLEVEL * 250);
     }
 
     

@@ -9,7 +9,7 @@ public class Init : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
         foreach (GameObject go in prefs) {
-            GameObject tmp = Instantiate(go);
+            Instantiate(go);
         }
 	}
 }

@@ -53,8 +53,7 @@ public class MenuManager : MonoBehaviour
         LoadPlayerData();
         // A nonzero "lvls" value makes the menu open on the level list instead of the mode panel;
         // it is cleared again below so it applies once.
-        int special = PlayerPrefs.GetInt("lvls", 0);
-        if (special == 0)
+        if (PlayerPrefs.GetInt("lvls", 0) == 0)
         {
             modes.SetActive(true);
             lvls.SetActive(false);

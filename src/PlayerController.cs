@@ -845,9 +845,9 @@ public class PlayerController : MonoBehaviour
         }
 
         // Bars are filled before clamping, so an overshoot can show as full for one frame.
-        barHealth.fillAmount = ((float)healthCurrent / (float)healthMax);
-        barEnergy.fillAmount = ((float)energyCurrent / (float)energyMax);
-        barFood.fillAmount = ((float)foodCurrent / (float)foodMax);
+        barHealth.fillAmount = (float)healthCurrent / healthMax;
+        barEnergy.fillAmount = (float)energyCurrent / energyMax;
+        barFood.fillAmount = (float)foodCurrent / foodMax;
 
         if (healthCurrent > healthMax)
         {

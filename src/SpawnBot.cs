@@ -156,7 +156,7 @@ public class SpawnBot : MonoBehaviour
                 // If farther than 9.5 units from any animal, spawn new bot
                 if (md > 90f)
                 {
-                    g = Instantiate(Resources.Load(botToSpawn.NameInResources) as GameObject, transform.position + new Vector3(0, generateheight, 0), Quaternion.Euler(0, UnityEngine.Random.Range(0, 359), 0)) as GameObject;
+                    g = Instantiate(Resources.Load(botToSpawn.NameInResources) as GameObject, transform.position + new Vector3(0, generateheight, 0), Quaternion.Euler(0, UnityEngine.Random.Range(0, 359), 0));
                     g.transform.SetParent(trBots);
                     g.name = botToSpawn.NameInResources;
                 }
@@ -188,8 +188,7 @@ public class SpawnBot : MonoBehaviour
             // 2.24 units away.
             if (md > 5f)
             {
-                Vector3 v3 = transform.position;
-                g = Instantiate(Resources.Load(botToSpawn.NameInResources) as GameObject, v3, Quaternion.Euler(0, UnityEngine.Random.Range(0, 359), 0)) as GameObject;
+                g = Instantiate(Resources.Load(botToSpawn.NameInResources) as GameObject, transform.position, Quaternion.Euler(0, UnityEngine.Random.Range(0, 359), 0));
                 g.transform.SetParent(trBots);
                 g.name = botToSpawn.NameInResources;
             }

@@ -33,8 +33,7 @@ public class itemBehaviour : MonoBehaviour
     IEnumerator taken()
     {
         magic.SetActive(true);
-        AudioSource audio = GetComponent<AudioSource>();
-        audio.Play();
+        GetComponent<AudioSource>().Play();
         yield return new WaitForSeconds(2f);
         if (isBig)
         {

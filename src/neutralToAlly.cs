@@ -186,7 +186,7 @@ public class neutralToAlly : MonoBehaviour
                     hChild.tag = "ally";
                     // The foal appears 2 units along x and z from the partner, facing the same
                     // way.
-                    GameObject hc = Instantiate(hChild, new Vector3(allyLover.transform.position.x + 2.0f, allyLover.transform.position.y, allyLover.transform.position.z + 2.0f), allyLover.transform.rotation) as GameObject;
+                    Instantiate(hChild, new Vector3(allyLover.transform.position.x + 2.0f, allyLover.transform.position.y, allyLover.transform.position.z + 2.0f), allyLover.transform.rotation);
                     // Restores the prefab to free-horse state so later clones and spawns are
                     // unaffected.
                     hChild.GetComponent<allyScript>().iAmYourChild = false;

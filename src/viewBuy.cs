@@ -71,7 +71,7 @@ public class viewBuy : MonoBehaviour {
 	{
 		// A colour equal to the current one is never charged, so tapping buy twice costs only
 		// once.
-		if((((Color)colorPicker.color) != horseView.color)&&gm.playerInfo.xpCurrency>=colorCount)
+		if((colorPicker.color != horseView.color)&&gm.playerInfo.xpCurrency>=colorCount)
 		{
 			gm.playerInfo.xpCurrency-=colorCount;
 			horseView.color= colorPicker.color;
@@ -87,7 +87,7 @@ public class viewBuy : MonoBehaviour {
 	public void resetColor()
 	{
 		// Reverts both the preview swatch and the picker to the colour already applied.
-		if((Color)colorPicker.color != horseView.color)
+		if(colorPicker.color != horseView.color)
 		{
 		colorPicker.color = horseView.color;
 		cP.color=horseView.color;
