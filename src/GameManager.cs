@@ -414,13 +414,13 @@ public class GameManager : MonoBehaviour
             ChangeState("Play");
         }
 
-        // This uses the same formula as UpdateStatsInOtherScripts, with 10 written in place of
-        // MAXUPGRADE; a Horn value of 1 doubles the damage.
-        GetComponent<PlayerController>().dmg_multiplier = (1f + PlayerPrefs.GetInt("Skill_0_lvl", 0) / 10f) * (1 + PlayerPrefs.GetInt("Horn", 0));
-        GetComponent<PlayerController>().runSpeed_multiplier = 1f + PlayerPrefs.GetInt("Skill_1_lvl", 0) / 10f;
+        // These use the same formulas as UpdateStatsInOtherScripts; a Horn value of 1 doubles the
+        // damage.
+        GetComponent<PlayerController>().dmg_multiplier = (1f + PlayerPrefs.GetInt("Skill_0_lvl", 0) / SP_upgradeMenu.MAXUPGRADE) * (1 + PlayerPrefs.GetInt("Horn", 0));
+        GetComponent<PlayerController>().runSpeed_multiplier = 1f + PlayerPrefs.GetInt("Skill_1_lvl", 0) / SP_upgradeMenu.MAXUPGRADE;
         foreach (btnCd button in FindObjectsOfType<btnCd>())
         {
-            button.CD_multiplier = 1f - PlayerPrefs.GetInt("Skill_2_lvl", 0) / 10f;
+            button.CD_multiplier = 1f - PlayerPrefs.GetInt("Skill_2_lvl", 0) / SP_upgradeMenu.MAXUPGRADE;
         }
     }
 

@@ -368,7 +368,7 @@ public class PlayerController : MonoBehaviour
         if (inair == false)
         {
             isJump = true;
-            jumpf = 0.8f;
+            jumpf = jumptimer;
             SoundPlay("soundJump");
             energyCurrent -= 10;
             player.GetComponent<Rigidbody>().velocity = (trJump.position - player.transform.position) * jumpSpeed;

@@ -10,7 +10,7 @@ public class SP_upgradeMenu : MonoBehaviour
 {
     // ======== CONSTANTS ========
 
-    private const float MAXUPGRADE = 10f;
+    public const float MAXUPGRADE = 10f;
     
     // ======== REFERENCES ========
     

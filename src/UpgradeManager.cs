@@ -85,7 +85,7 @@ public class UpgradeManager : MonoBehaviour
         PlayerPrefs.SetInt("waterLvl", waterLvl);
         // Damage scales by a tenth per "Skill_0_lvl" level and doubles when "Horn" is 1; e.g.
         // level 3 with horn gives 1.3 * 2 = 2.6.
-        GetComponent<PlayerController>().dmg_multiplier = (1 + PlayerPrefs.GetInt("Skill_0_lvl") / 10f) * (1 + Horn);
+        GetComponent<PlayerController>().dmg_multiplier = (1 + PlayerPrefs.GetInt("Skill_0_lvl") / SP_upgradeMenu.MAXUPGRADE) * (1 + Horn);
         PlayerPrefs.SetInt("skillHeal", skillHeal);
         PlayerPrefs.SetInt("skillSwipe", skillSwipe);
         PlayerPrefs.SetInt("skillSearch", skillSearch);
