@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Quests, missions and the herd (jobs 18 to 20).</summary>
+/// <summary>Quests, missions and the herd.</summary>
 public class QuestTests : GameTest
 {
     static questgiver Giver(int i) { return Gm.questGivers[i].GetComponent<questgiver>(); }
